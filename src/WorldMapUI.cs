@@ -153,7 +153,7 @@ public class WorldMapUI : UIDialog
     void CenterView(Point pos)
     {
         m_viewRect.x = 2 * pos.X - m_viewRect.width / 2f;
-        m_viewRect.y = MiniMap.height - pos.Y - m_viewRect.height / 2f;
+        m_viewRect.y = pos.Y - m_viewRect.height / 2f;
         m_viewRect = Clamp(m_viewRect);
 
     }

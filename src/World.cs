@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+
+public static class Game
+{
+    public static World World;
+}
+
+public struct Point
+{
+    public int X, Y;
+    public Point(int x, int y) => (X, Y) = (x, y);
+}
+
+public enum TerrainType { Water, Grass, Forest, Mountain }
+
+public class World
+{
+    public readonly int Width, Height;
+    public readonly TerrainType[,] Terrain;
+    public readonly bool[,] Visible;
+    public readonly List<WorldObject> Objects = new List<WorldObject>();
+    public readonly List<Point> Parties = new List<Point>();
+
+    public World(int width, int height) =>
+        (Width, Height, Terrain, Visible) = (width, height, new TerrainType[width, height], new bool[width, height]);
+
+    public bool IsTileVisible(Point tile) => Visible[tile.X, tile.Y];
+}
