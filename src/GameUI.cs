@@ -52,7 +52,8 @@ public static class GameUI
     public static Rect CenterRect(float width, float height) =>
         new Rect((Screen.width - width) / 2f, (Screen.height - height) / 2f, width, height);
 
-    public static float GetMouseWheel(Rect rect) => rect.Contains(MousePosition) ? Input.GetAxis("Mouse ScrollWheel") : 0f;
+    public static float GetMouseWheel(Rect rect) =>
+        rect.Contains(new Vector2(MousePosition.x, Screen.height - MousePosition.y)) ? Input.GetAxis("Mouse ScrollWheel") : 0f;
 
     public static bool GetMouseButtonUp(int button) => Input.GetMouseButtonUp(button);
 

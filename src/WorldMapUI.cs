@@ -174,6 +174,7 @@ public class WorldMapUI : UIDialog
             {
                 // Snap to this town.
                 WorldUI.Instance.SetView(m_townButton.Selected.Position);
+                OnDone?.Invoke();
                 Destroy(gameObject);
             }
         }
@@ -189,6 +190,7 @@ public class WorldMapUI : UIDialog
             {
                 // Snap to this dungeon.
                 WorldUI.Instance.SetView(m_dungeonButton.Selected.Position);
+                OnDone?.Invoke();
                 Destroy(gameObject);
             }
         }
@@ -204,6 +206,7 @@ public class WorldMapUI : UIDialog
             {
                 // Snap to this entity.
                 WorldUI.Instance.SetView(m_miscButton.Selected.Position);
+                OnDone?.Invoke();
                 Destroy(gameObject);
             }
         }

@@ -15,6 +15,10 @@ public class WorldObjectButton
     // The object's name chooses it; the arrow beside it steps to the next one.
     public ButtonState OnGUI(float x, float y)
     {
+        if (Selected == null)
+        {
+            return ButtonState.None;
+        }
         var chosen = GUI.Button(new Rect(x, y, 2 * GameUI.ButtonWidth, GameUI.ButtonHeight), Selected.Name);
         if (GUI.Button(new Rect(x + 2 * GameUI.ButtonWidth, y, GameUI.ButtonHeight, GameUI.ButtonHeight), ">"))
         {

@@ -99,6 +99,7 @@ public class WorldMapUITests
         Sees("Brookhold", "Deep Mine", "Shrine");
         Run("10,10", "-");
         Assert.Equal(new Vector2(40, 40), WorldUI.Instance.View);
+        Assert.Equal(new[] { "OnDone" }, Program.Fired);
         Assert.Empty(Host.Log);
     }
 
