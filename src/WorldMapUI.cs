@@ -81,7 +81,7 @@ public class WorldMapUI : UIDialog
         m_zoomOut = GameUI.CreateButtonInfo("Zoom Out", IconTypes.Minus);
 
         // Create world object buttons.
-        var townObjs = Game.World.Objects.Where(t => (t is Town) && Game.World.IsTileVisible(t.Position)).Select(t => t).ToList();
+        var townObjs = Game.World.Objects.Where(t => (t is Town) && Game.World.IsTileVisible(t.Position)).ToList();
         m_townButton = new WorldObjectButton(townObjs);
 
         var dungeonObjs = (from o in Game.World.Objects
@@ -225,8 +225,7 @@ public class WorldMapUI : UIDialog
         var c = GUI.color;
         float a = Mathf.Sin(2 * Mathf.PI * Time.time * 1.5f) >= 0 ? 1 : 0;
         a *= c.a;
-        var blinkColor = new Color(c.r, c.g, c.b, a);
-        GUI.color = blinkColor;
+        GUI.color = new Color(c.r, c.g, c.b, a);
         GUI.DrawTextureWithTexCoords(mapRect, MiniMapParties, uv, true);
         GUI.color = Color.white;
 
